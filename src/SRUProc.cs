@@ -1,0 +1,12 @@
+namespace SRU
+{
+    public abstract class SRUProc : SRUInstance
+    {
+        /// <summary>
+        /// A callable value; its class is expected to be the evaluator's Proc.
+        /// </summary>
+        public SRUProc(Evaluator e, SRUBaseClass c) : base(e, c) { }
+
+        public abstract SRUObject Call(Evaluator e, SRUObject[] args);
+    }
+}
