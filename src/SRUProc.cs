@@ -1,5 +1,7 @@
 namespace SRU
 {
+    public delegate SRUObject NativeProc(Evaluator e, SRUObject[] args);
+
     public abstract class SRUProc : SRUInstance
     {
         /// <summary>
