@@ -366,10 +366,11 @@ namespace SRU
 
                 // The instance expression is evaluated after the right side, so side effects
                 // happen right then left.
-                iv.Instance.Accept(this)[iv.Name] = o;
+                SRUObject target = iv.Instance.Accept(this);
 
                 if (ReturnTo != null)
                     return Nil;
+                target[iv.Name] = o;
                 return o;
             }
             else if (le.Left is InstanceCallExpression)

@@ -77,11 +77,12 @@ namespace SRU {
 
 		/// <summary>
 		/// Uses a fresh evaluator each time, so globals set on other instances are not visible;
-		/// parse errors give a null tree and evaluation exceptions are not caught.
+		/// a parse error gives null, as in Eval, but evaluation exceptions are not caught.
 		/// </summary>
 		public static SRUObject SEval(string s) {
 			SRU sru = new SRU();
 			Expression ex = Parse(s);
+			if (ex == null) return null;
 			return ex.Accept(sru.eva);
 		}
 	}

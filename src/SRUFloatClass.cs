@@ -52,7 +52,7 @@ namespace SRU {
 				return e.False;
 			}
 
-			if (((SRUFloat)args[0]).val == ((SRUFloat)args[1]).val) return e.True;
+			if (args[1] is SRUFloat && ((SRUFloat)args[0]).val == ((SRUFloat)args[1]).val) return e.True;
 			return e.False;
 		}
 
@@ -62,7 +62,7 @@ namespace SRU {
 				return e.False;
 			}
 
-			if (((SRUFloat)args[0]).val != ((SRUFloat)args[1]).val) return e.True;
+			if (!(args[1] is SRUFloat) || ((SRUFloat)args[0]).val != ((SRUFloat)args[1]).val) return e.True;
 			return e.False;
 		}
 

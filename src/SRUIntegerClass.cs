@@ -73,7 +73,7 @@ namespace SRU {
 				if (((SRUInteger)args[0]).val == ((SRUInteger)args[1]).val) return e.True;
 				return e.False;
 			}
-			if (((SRUInteger)args[0]).val == ((SRUFloat)args[1]).val) return e.True;
+			if (args[1] is SRUFloat && ((SRUInteger)args[0]).val == ((SRUFloat)args[1]).val) return e.True;
 			return e.False;
 		}
 
@@ -83,7 +83,7 @@ namespace SRU {
 				return e.False;
 			}
 
-			if (((SRUInteger)args[0]).val != ((SRUFloat)args[1]).val) return e.True;
+			if (!(args[1] is SRUFloat) || ((SRUInteger)args[0]).val != ((SRUFloat)args[1]).val) return e.True;
 			return e.False;
 		}
 

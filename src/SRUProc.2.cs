@@ -57,9 +57,8 @@ namespace SRU {
 			e.Frame = new Frame(this.Closure);
 
 			for (int i = 0; i < FormalParam.Length; i++) {
-				// Missing arguments are bound to C# null, not script nil; extra arguments are
-				// ignored.
-				e.Frame.LocalVariables.Add(FormalParam[i], args.Length > i ? args[i] : null);
+				// Missing arguments are bound to nil; extra arguments are ignored.
+				e.Frame.LocalVariables.Add(FormalParam[i], args.Length > i ? args[i] : e.Nil);
 			}
 
 			// add return closure
@@ -69,10 +68,13 @@ namespace SRU {
 
 			// Reset before each call, so a return from an earlier call cannot leak into this one.
 			retval = e.Nil;
-			SRUObject o = Exp.Accept(e);
-
-			// The frame is not restored if the body throws.
-			e.Frame = old;
+			SRUObject o;
+			try {
+				o = Exp.Accept(e);
+			} finally {
+				// Restored even if the body throws.
+				e.Frame = old;
+			}
 
 			// Only the proc named in ReturnTo clears it; a return aimed at an outer proc stays set
 			// for that proc.

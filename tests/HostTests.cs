@@ -29,6 +29,7 @@ namespace SRU.Tests {
 		[Fact]
 		public void SEvalRunsOnAFreshEvaluator() {
 			Assert.Equal(2, SRUObject.O2I(SRU.SEval("3.times({|i| i})")));
+			Host.Output(() => Assert.Null(SRU.SEval("1 +")));
 		}
 
 		[Fact]

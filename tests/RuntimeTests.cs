@@ -42,6 +42,10 @@ namespace SRU.Tests {
 			Assert.Equal("<true>", ToS(sru, "true || false"));
 			Assert.Equal("<false>", ToS(sru, "!true"));
 			Assert.Equal("<true>", ToS(sru, "true == true"));
+			Assert.Equal("<false>", ToS(sru, "1 == nil"));
+			Assert.Equal("<true>", ToS(sru, "1 != \"a\""));
+			Assert.Equal("<false>", ToS(sru, "1.5 == nil"));
+			Assert.Equal("<true>", ToS(sru, "1.5 != nil"));
 		}
 
 		[Fact]
@@ -67,6 +71,9 @@ namespace SRU.Tests {
 			Assert.Equal(2, sru.EvalToInt("c = 0; inc = {c = c + 1}; inc(); inc(); c"));
 			Assert.Equal(3, sru.EvalToInt("{|:r| 10.times({|i| (i == 3).if({ r(i) })}); 99}()"));
 			Assert.StartsWith("{|a:|", sru.EvalToString("{|a| a + 1}.to_s()"));
+			sru.Eval("a = 1; f = {|a| a + \"x\"}");
+			Host.Output(() => Assert.Null(sru.Eval("f(2)")));
+			Assert.Equal(1, sru.EvalToInt("a"));
 		}
 
 		[Fact]
