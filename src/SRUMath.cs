@@ -9,7 +9,7 @@ namespace SRU {
 			: base(e) {
 			this.floatc = f;
 			// The value is stored as a float, so about seven significant digits are kept.
-			this["pi"] = new SRUFloat(e, floatc, (float)3.14159265);
+			this["pi"] = new SRUFloat(e, floatc, (float)Math.PI);
 		}
 
 		/// <summary>
