@@ -19,8 +19,7 @@ namespace SRU {
 			if (ex == null) return null;
 
 			try {
-				SRUObject o = ex.Accept(eva);
-				return o;
+				return ex.Accept(eva);
 			} catch(Exception ex2) {
 				System.Console.WriteLine(ex2.ToString());
 				return null;
@@ -31,18 +30,15 @@ namespace SRU {
 		/// A null result from a failed Eval is passed on to O2I unchanged.
 		/// </summary>
 		public int EvalToInt(string s) {
-			SRUObject o = Eval(s);
-			return SRUObject.O2I(o);
+			return SRUObject.O2I(Eval(s));
 		}
 
 		public float EvalToFloat(string s) {
-			SRUObject o = Eval(s);
-			return SRUObject.O2F(o);
+			return SRUObject.O2F(Eval(s));
 		}
 
 		public string EvalToString(string s) {
-			SRUObject o = Eval(s);
-			return SRUObject.O2S(o);
+			return SRUObject.O2S(Eval(s));
 		}
 
 		public void SetGlobal(string name, int value) {
@@ -61,11 +57,7 @@ namespace SRU {
 		/// The script is encoded as UTF-8 bytes because the Scanner reads from a stream.
 		/// </summary>
 		internal static Expression Parse(string s) {
-			Scanner scanner;
-			Parser parser;
-
-			scanner = new Scanner(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(s)));
-			parser = new Parser(scanner);
+			Parser parser = new Parser(new Scanner(new MemoryStream(Encoding.UTF8.GetBytes(s))));
 			parser.Parse();
 
 			// Any parse error discards the whole tree, even if the parser built part of one.

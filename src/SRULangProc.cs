@@ -125,8 +125,7 @@ namespace SRU {
 		}
 
 		public override SRUObject Call(Evaluator e, SRUObject[] args) {
-			SRUObject ret = proc(e, args);
-			return ret;
+			return proc(e, args);
 		}
 
 		public override string ToString() {

@@ -69,9 +69,7 @@ namespace SRU
                 0, 0, new ObjectExpression(this), "to_s"),
                 new Expression[] { new ObjectExpression(this) });
 
-            SRUObject o = ex.Accept(new Evaluator());
-
-            return ((SRUString)o).Str;
+            return ((SRUString)ex.Accept(new Evaluator())).Str;
         }
 
         /// <summary>
