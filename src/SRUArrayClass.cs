@@ -56,11 +56,11 @@ namespace SRU {
 		/// </summary>
 		public SRUObject MISRUeach_with_index(Evaluator e, SRUObject[] args) {
 			SRUObject ret = e.Nil;
-			ArrayList o = ((SRUArray)args[0]).al;
-			for (int i = 0; i < o.Count; i++) {
-				SRUObject o2 = (SRUObject)o[i];
-				if (o2 == null) ret = ((SRUProc)args[1]).Call(e, new SRUObject[] { e.Nil, new SRUInteger(e, e.Integer, i) });
-				else ret = ((SRUProc)args[1]).Call(e, new SRUObject[] { o2, new SRUInteger(e, e.Integer, i) });
+			ArrayList list = ((SRUArray)args[0]).al;
+			for (int i = 0; i < list.Count; i++) {
+				SRUObject item = (SRUObject)list[i];
+				if (item == null) ret = ((SRUProc)args[1]).Call(e, new SRUObject[] { e.Nil, new SRUInteger(e, e.Integer, i) });
+				else ret = ((SRUProc)args[1]).Call(e, new SRUObject[] { item, new SRUInteger(e, e.Integer, i) });
 			}
 			return ret;
 		}

@@ -14,14 +14,14 @@ namespace SRU {
 		/// the condition stops returning the shared True object.
 		/// </summary>
 		public static SRUObject ISRUrepeat(Evaluator e, SRUObject[] args) {
-			Expression ObjectCond = new CallExpression(0, 0, new ObjectExpression(args[1]), new Expression[] { });
-			Expression ObjectBody = new CallExpression(0, 0, new ObjectExpression(args[0]), new Expression[] { });
+			Expression cond = new CallExpression(0, 0, new ObjectExpression(args[1]), new Expression[] { });
+			Expression body = new CallExpression(0, 0, new ObjectExpression(args[0]), new Expression[] { });
 
 			SRUObject last = e.Nil;
 
 			// Compared by reference, so any result other than the True singleton ends the loop.
-			while (ObjectCond.Accept(e) == e.True) {
-				last = ObjectBody.Accept(e);
+			while (cond.Accept(e) == e.True) {
+				last = body.Accept(e);
 			}
 
 			return last;
