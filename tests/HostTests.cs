@@ -3,7 +3,7 @@ using System.IO;
 using Xunit;
 
 namespace SRU.Tests {
-	// The host calls of issue "Make SRU build, parse and run a script", as a host program makes them.
+	// The host calls of the public class SRU, as a host program makes them.
 	public class HostTests {
 		[Fact]
 		public void EvalRunsStatementsAndConverts() {
